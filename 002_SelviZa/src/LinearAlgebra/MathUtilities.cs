@@ -1,5 +1,4 @@
 using SelviZa.Exceptions;
-using SelviZa.Geometry;
 using System;
 
 namespace SelviZa.LinearAlgebra

@@ -6,7 +6,7 @@ namespace SelviZa.LinearAlgebra
     /// <summary>
     ///   Represented a 3x3 matrix.
     /// </summary>
-    public class Matrix3x3
+    public class Matrix3x3 : ITransformer
     {
         /// <summary>
         /// Elements in row-major order, index = row * 3 + column, so element (1, 2) is at index 5.
