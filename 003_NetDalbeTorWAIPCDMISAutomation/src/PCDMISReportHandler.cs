@@ -26,7 +26,7 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
 			m_ReportWindow = i_ReportWindow;
 			// Runs even when the window is null, in which case SetActiveReportTemplate ignores it.
 			// The template path is relative to the application's startup folder.
-			SetActiveReportTemplate(Application.StartupPath + "\\Reporting\\StandardReport.rtp");
+			SetActiveReportTemplate(System.Windows.Forms.Application.StartupPath + "\\Reporting\\StandardReport.rtp");
 		}
 
 		public static int Visible
