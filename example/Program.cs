@@ -2,6 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Threading;
+using Microsoft.Win32;
+using Net.DalbeTor.WAI.PCDMISAutomation;
+using PCDLRN;
 using SelviZa.Algorithms;
 using SelviZa.Geometry;
 using SelviZa.LinearAlgebra;
@@ -9,7 +14,8 @@ using SelviZa.LinearAlgebra;
 namespace Example
 {
     /// <summary>
-    /// The README's example: fits a plane to the points of a file.
+    /// The README's example: fits a plane to the points of a file, or drives the stand-in of the
+    /// measurement application through the automation handlers.
     /// </summary>
     public static class Program
     {
@@ -20,7 +26,11 @@ namespace Example
                 double tolerance = args.Length > 2 ? double.Parse(args[2], CultureInfo.InvariantCulture) : Tolerances.Length;
                 return Fit(args[1], tolerance);
             }
-            Console.Error.WriteLine("usage: Example.exe fit FILE [TOLERANCE]");
+            if (args.Length >= 1 && args[0] == "run")
+            {
+                return Run(args.Skip(1));
+            }
+            Console.Error.WriteLine("usage: Example.exe fit FILE [TOLERANCE] | run [OBTYPE...]");
             return 2;
         }
 
@@ -50,6 +60,63 @@ namespace Example
             Console.WriteLine("standard deviation: " + statistics.StandardDeviation);
             Console.WriteLine("fit points: " + statistics.FitPointCount + ", outliers: " + statistics.OutlierPointCount);
             Console.WriteLine("bounding box: " + statistics.BoundingBox.Min + " to " + statistics.BoundingBox.Max);
+            return 0;
+        }
+
+        /// <summary>
+        /// Prints what reaches the application's and the machine's events handlers.
+        /// </summary>
+        private class Printer : IApplicationEventsHandler, IMachineEventsHandler
+        {
+            public readonly ManualResetEvent Hit = new ManualResetEvent(false);
+
+            public void OnUpdateStatusMessage(string Message) { Console.WriteLine("status: " + Message); }
+            public void OnMachineExecuteHit(double X, double Y, double Z, double I, double J, double K)
+            {
+                Console.WriteLine("hit at ({0}, {1}, {2}), vector ({3}, {4}, {5})", X, Y, Z, I, J, K);
+                Hit.Set();
+            }
+            public void OnMachineExecuteManualScanHit(double X, double Y, double Z, double I, double J, double K) { }
+            public void OnMachineLearnHit(double X, double Y, double Z, double I, double J, double K) { }
+            public void OnMachineReadout(double X, double Y, double Z, double I, double J, double K) { }
+            public void OnMachineCommand(int Code) { Console.WriteLine("machine command " + Code); }
+        }
+
+        /// <summary>
+        /// Launches the stand-in, adds one command for each OBTYPE name, executes them, plays one
+        /// hit on the stand-in machine and quits.
+        /// </summary>
+        private static int Run(IEnumerable<string> commandTypes)
+        {
+            // The application's installer registers its server; here a folder of the example's own.
+            string installFolder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "install");
+            Directory.CreateDirectory(installFolder);
+            using (RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"CLSID\{010D09F1-E825-43ED-AD23-6BDCD318B60E}\LocalServer32"))
+            {
+                key.SetValue("", Path.Combine(installFolder, "PCDLRN.exe"));
+            }
+
+            PCDMISApplicationHandler.LaunchPCDMIS();
+            PCDMISExecutionHandler.InitializeAsyncOperationObject();
+            PCDMISMachineHandler.InitializeAsyncOperationObject();
+            var printer = new Printer();
+            PCDMISApplicationHandler.AddApplicationEventsHandler(printer);
+            PCDMISMachineHandler.AddMachineEventsHandler(printer);
+            var finished = new ManualResetEvent(false);
+            PCDMISExecutionHandler.AddOnObjectAboutToExecuteHandler(command => Console.WriteLine("about to execute " + command.ID));
+            PCDMISExecutionHandler.AddOnObjectFinishedExecutionHandler(command => Console.WriteLine("executed " + command.ID));
+            PCDMISExecutionHandler.AddFinishExecutionHandler(termination => { Console.WriteLine("finished: " + termination); finished.Set(); });
+
+            foreach (string type in commandTypes)
+            {
+                Console.WriteLine("added " + PCDMISCommandsHandler.Add((OBTYPE)Enum.Parse(typeof(OBTYPE), type)).ID);
+            }
+            PCDMISExecutionHandler.StartExecution();
+            finished.WaitOne();
+
+            new PCDLRN.Application().ActivePartProgram.ActiveMachine.RaiseExecuteHit(10, 20, 30, 0, 0, 1);
+            printer.Hit.WaitOne();
+            PCDMISApplicationHandler.Quit();
             return 0;
         }
     }
