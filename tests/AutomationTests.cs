@@ -86,12 +86,12 @@ namespace Tests
         [Fact]
         public void LaunchWritesStartupSwitchesAndQuitCloses()
         {
-            PCDMISApplicationHandler.AddStartupSwitchForPCDMIS("/nogageX");
+            string startupFile = Path.Combine(InstallFolder, "AutomationStartupOptions.txt");
             PCDMISApplicationHandler.AddStartupSwitchForPCDMIS("/x");
             try
             {
                 PCDLRN.Application application = Launch();
-                Assert.Equal("/nogageX /x", File.ReadAllText(Path.Combine(InstallFolder, "AutomationStartupOptions.txt")).Trim());
+                Assert.Equal("/gage /x", File.ReadAllText(startupFile).Trim());
                 Assert.False(PCDMISApplicationHandler.Visible);
                 Assert.True(PCDMISPartProgramHandler.PartProgramIsOpen());
                 Assert.EndsWith("default.prg", application.ActivePartProgram.FileName);
@@ -102,6 +102,11 @@ namespace Tests
                 PCDMISApplicationHandler.Quit();
                 Assert.False(PCDMISPartProgramHandler.PartProgramIsOpen());
                 Assert.Equal(0, programs.Count);
+
+                // A gage switch takes the place of "/gage".
+                PCDMISApplicationHandler.AddStartupSwitchForPCDMIS("/nogageX");
+                Launch();
+                Assert.Equal("/nogageX /x", File.ReadAllText(startupFile).Trim());
             }
             finally
             {
