@@ -178,10 +178,11 @@ namespace Tests
 
             PCDMISExecutionHandler.StartExecution();
             WaitFor("end 0");
+            // The events are posted to the thread pool, so they may arrive in any order.
             foreach (Command command in new[] { first, second, third })
             {
-                Assert.Contains("about " + command.ID, Events.Seen);
-                Assert.Contains("finished " + command.ID, Events.Seen);
+                WaitFor("about " + command.ID);
+                WaitFor("finished " + command.ID);
             }
             Assert.Same(third, PCDMISCommandsHandler.CurrentCommand);
 
@@ -189,8 +190,9 @@ namespace Tests
             Events.Clear();
             PCDMISCommandsHandler.InsertionPointAfter(second);
             PCDMISExecutionHandler.StartExecution();
+            WaitFor("finished " + second.ID);
             WaitFor("end 0");
-            Assert.Contains("finished " + second.ID, Events.Seen);
+            Thread.Sleep(200);
             Assert.DoesNotContain("about " + third.ID, Events.Seen);
         }
 
@@ -204,7 +206,8 @@ namespace Tests
 
             PCDMISExecutionHandler.StartExecution();
             WaitFor("end 1");
-            Assert.Contains("about " + first.ID, Events.Seen);
+            WaitFor("about " + first.ID);
+            Thread.Sleep(200);
             Assert.DoesNotContain("about " + second.ID, Events.Seen);
         }
 
