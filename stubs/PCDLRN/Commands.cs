@@ -86,7 +86,8 @@ namespace PCDLRN
                 int start = m_Commands.IndexOf(startCommand), end = m_Commands.IndexOf(endCommand);
                 if (start < 0 || end < start)
                     return;
-                if (m_Commands.IndexOf(m_InsertionPoint) >= start && m_Commands.IndexOf(m_InsertionPoint) <= end)
+                int insertionPoint = m_Commands.IndexOf(m_InsertionPoint);
+                if (insertionPoint >= start && insertionPoint <= end)
                     m_InsertionPoint = null;
                 m_Commands.RemoveRange(start, end - start + 1);
             }
@@ -99,7 +100,7 @@ namespace PCDLRN
                 var command = new Command(type, id ?? type.ToString() + (++m_Named));
                 if (add)
                 {
-                    m_Commands.Insert(m_InsertionPoint == null ? m_Commands.Count : m_Commands.IndexOf(m_InsertionPoint) + 1, command);
+                    m_Commands.Insert(AfterInsertionPoint(), command);
                     if (m_InsertionPoint != null)
                         m_InsertionPoint = command;
                 }
@@ -114,9 +115,16 @@ namespace PCDLRN
         {
             lock (m_Commands)
             {
-                int end = m_InsertionPoint == null ? m_Commands.Count : m_Commands.IndexOf(m_InsertionPoint) + 1;
-                return m_Commands.GetRange(0, end).FindAll(c => c.Marked);
+                return m_Commands.GetRange(0, AfterInsertionPoint()).FindAll(c => c.Marked);
             }
+        }
+
+        /// <summary>
+        /// The position after the insertion point, or the end when none is set.
+        /// </summary>
+        private int AfterInsertionPoint()
+        {
+            return m_InsertionPoint == null ? m_Commands.Count : m_Commands.IndexOf(m_InsertionPoint) + 1;
         }
     }
 

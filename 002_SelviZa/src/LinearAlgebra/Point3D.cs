@@ -83,19 +83,9 @@ namespace SelviZa.LinearAlgebra
             return new Point3D(point.X / divisor, point.Y / divisor, point.Z / divisor);
         }
 
-        public static bool operator ==(Point3D point1, Point3D point2)
-        {
-            return point1._Coordinates == point2._Coordinates;
-        }
-
-        public static bool operator !=(Point3D point1, Point3D point2)
-        {
-            return !(point1 == point2);
-        }
-
         public override bool Equals(object obj)
         {
-            return obj is Point3D && this == (Point3D)obj;
+            return obj is Point3D && _Coordinates == ((Point3D)obj)._Coordinates;
         }
 
         public override int GetHashCode()
