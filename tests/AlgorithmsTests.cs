@@ -37,9 +37,9 @@ namespace Tests
 
             Assert.Equal(3, statistics.FitPointCount);
             Assert.Equal(1, statistics.OutlierPointCount);
-            // The sums take every point and are divided by the count of fitting points.
-            Assert.Equal(1.1 / 3, statistics.MeanError, 9);
-            Assert.Equal(1.3 / 3, statistics.MeanAbsoluteError, 9);
+            // Only the fitting points enter the error sums.
+            Assert.Equal(0.1 / 3, statistics.MeanError, 9);
+            Assert.Equal(0.1, statistics.MeanAbsoluteError, 9);
             Assert.Equal(new Point3D(0, 0, -0.1), statistics.BoundingBox.Min);
             Assert.Equal(new Point3D(3, 2, 1.0), statistics.BoundingBox.Max);
         }

@@ -135,6 +135,10 @@ namespace Tests
             Assert.True(new LineSegment3D(new Point3D(0, 0, 0), new Point3D(2, 4, 2)).IntersectsWith(plane, ref point));
             AssertPoint(new Point3D(1, 2, 1), point);
             Assert.False(new LineSegment3D(new Point3D(0, 0, 2), new Point3D(0, 0, 3)).IntersectsWith(plane, ref point));
+            // A parallel segment meets the plane only when it lies in it.
+            Assert.False(new LineSegment3D(new Point3D(0, 0, 3), new Point3D(3, 0, 3)).IntersectsWith(plane, ref point));
+            Assert.True(new LineSegment3D(new Point3D(0, 0, 1), new Point3D(3, 0, 1)).IntersectsWith(plane, ref point));
+            AssertPoint(new Point3D(0, 0, 1), point);
         }
 
         [Fact]

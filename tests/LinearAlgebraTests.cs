@@ -44,15 +44,19 @@ namespace Tests
         [Fact]
         public void EigensystemWithRepeatedEigenvalue()
         {
-            var matrix = new Matrix3x3(new double[] { 2, 1, 1, 1, 2, 1, 1, 1, 2 });
-            Vector3D[] eigen = matrix.EigenvaluesAndEigenvectors();
-
-            AssertVector(new Vector3D(1, 1, 4), eigen[0]);
-            for (int k = 0; k < 3; ++k)
+            // The repeated eigenvalue's rows tie in magnitude, with equal and with opposite signs.
+            foreach (double s in new[] { 1.0, -1.0 })
             {
-                AssertVector(eigen[0][k] * eigen[k + 1], matrix * eigen[k + 1]);
+                var matrix = new Matrix3x3(new double[] { 2, s, 1, s, 2, s, 1, s, 2 });
+                Vector3D[] eigen = matrix.EigenvaluesAndEigenvectors();
+
+                AssertVector(new Vector3D(1, 1, 4), eigen[0]);
+                for (int k = 0; k < 3; ++k)
+                {
+                    AssertVector(eigen[0][k] * eigen[k + 1], matrix * eigen[k + 1]);
+                }
+                Assert.True(eigen[1].IsOrthogonal(eigen[2], 1e-9));
             }
-            Assert.True(eigen[1].IsOrthogonal(eigen[2], 1e-9));
         }
 
         [Fact]

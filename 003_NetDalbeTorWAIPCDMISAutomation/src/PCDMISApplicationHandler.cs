@@ -128,8 +128,7 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
                 m_Log.Error( "Quit: caught exception", ex );
                 if (ex.InnerException != null)
                 {
-                    // This logs the outer exception again, not ex.InnerException.
-                    m_Log.Error( "Inner exception:", ex );
+                    m_Log.Error( "Inner exception:", ex.InnerException );
                 }
                 throw ex;
             }

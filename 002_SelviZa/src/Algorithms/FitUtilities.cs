@@ -126,10 +126,6 @@ namespace SelviZa.Algorithms
                 // The signed plane equation value. It is zero for a point on the plane, and its
                 // sign tells which side of the plane the point is on.
                 fitError = normal.Dot((Vector3D)point) + offset;
-                // Every point adds to these sums, including points later counted as outliers.
-                fitStatistics.MeanError += fitError;
-                fitStatistics.MeanAbsoluteError += Math.Abs(fitError);
-                fitStatistics.StandardDeviation += fitError * fitError;
 
                 if (Math.Abs(fitError) > outlierTolerance)
                 {
@@ -138,6 +134,9 @@ namespace SelviZa.Algorithms
                 else
                 {
                     fitStatistics.FitPointCount++;
+                    fitStatistics.MeanError += fitError;
+                    fitStatistics.MeanAbsoluteError += Math.Abs(fitError);
+                    fitStatistics.StandardDeviation += fitError * fitError;
                 }
 
                 if (point.X > bbMax.X)

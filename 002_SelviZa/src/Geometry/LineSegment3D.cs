@@ -52,7 +52,7 @@ namespace SelviZa.Geometry
 			if (numerator == 0)
 			{
 				// A segment lying in the plane reports only its start point as the intersection.
-				if (plane.Contains(_StartPoint))
+				if (plane.IsOn(_StartPoint))
 				{
 					intersectionPoint = _StartPoint;
 					return true;

@@ -1297,27 +1297,22 @@ namespace SelviZa.LinearAlgebra
             // All minors zero means every row is a multiple of row m (rank 1), so the null space
             // is a plane. A vector orthogonal to row m is built by setting one free component to 1
             // and solving row m for component n. That solve divides by mat[m, n], the largest
-            // entry. The free component with the larger coefficient receives the 1.
+            // entry. The free component with the larger coefficient receives the 1; on a tie the
+            // first one does.
             if (maxCross == 0.0)
             {
                 double absX = System.Math.Abs(mat[m, indexJ[0]]), absY = System.Math.Abs(mat[m, indexJ[1]]);
-                if (absX > absY)
+                if (absX >= absY)
                 {
                     eigenvector[indexJ[0]] = 1.0;
                     eigenvector[indexJ[1]] = 0.0;
                     eigenvector[n] = -mat[m, indexJ[0]] / mat[m, n];
                 }
-                else if (absX < absY)
+                else
                 {
                     eigenvector[indexJ[0]] = 0.0;
                     eigenvector[indexJ[1]] = 1.0;
                     eigenvector[n] = -mat[m, indexJ[1]] / mat[m, n];
-                }
-                else
-                {
-                    eigenvector[n] = 0.0;
-                    eigenvector[indexJ[0]] = 1.0;
-                    eigenvector[indexJ[1]] = -1.0;
                 }
             }
             else
