@@ -36,6 +36,8 @@ namespace Tests
             // Parallel planes apart meet nowhere; the same plane with its normal reversed meets.
             Assert.False(Plane.XYPlane.Intersects(new Plane(Vector3D.ZAxis, -1), ref line, 0, 0));
             Assert.True(new Plane(Vector3D.ZAxis, -1).Intersects(new Plane(-Vector3D.ZAxis, 1)));
+            // The same plane has no single line in common with itself.
+            Assert.False(Plane.XYPlane.Intersects(Plane.XYPlane, ref line, 0, 0));
         }
 
         [Fact]
@@ -76,6 +78,10 @@ namespace Tests
             Assert.Equal(new Vector3D(0, 1, 0), turned.Normal);
             Assert.Equal(-1.0, turned.Offset);
 
+            // Doubling every coordinate takes z = 1 to z = 2.
+            Plane scaled = new Matrix3x3(new double[] { 2, 0, 0, 0, 2, 0, 0, 0, 2 }) * new Plane(Vector3D.ZAxis, -1);
+            Assert.Equal(-2.0, scaled.Offset, 9);
+
             Line3D line = rotation * new Line3D(new Point3D(1, 0, 0), Vector3D.XAxis);
             AssertPoint(new Point3D(0, 1, 0), line.Point);
             Assert.True(line.IsParallel(Vector3D.YAxis));
@@ -91,6 +97,29 @@ namespace Tests
             AssertPoint(new Point3D(5, 0, 2), onSecond);
             Assert.False(first.Intersects(second));
             Assert.False(first.IsCoplanar(second));
+        }
+
+        [Fact]
+        public void LinesMeetOrRunTogetherDespiteRounding()
+        {
+            var line = new Line3D(new Point3D(0.2, 0.2, 0.3), new Vector3D(1, 2, 3));
+            Vector3D across = new Vector3D(-2, 1, 0.5).UnitVector();
+            Point3D crossing = line.Point + 0.7 * line.Direction;
+            var crossingLine = new Line3D(crossing - 1.3 * across, across);
+            var point = new Point3D();
+            Assert.True(line.Intersects(crossingLine, ref point));
+            AssertPoint(crossing, point);
+            Assert.True(line.IsCoplanar(crossingLine));
+
+            // Directions that differ in length before normalizing are still parallel.
+            Assert.True(new Line3D(new Point3D(), new Vector3D(1, 2, 3.1)).IsCoplanar(
+                new Line3D(new Point3D(1, 0, 0), new Vector3D(3, 6, 9.3))));
+
+            // The same line from another origin, running the other way.
+            var first = new Line3D(new Point3D(0.1, 0.2, 0.3), new Vector3D(1, 2, 3));
+            var same = new Line3D(new Point3D(0.3, 0.6, 0.9), new Vector3D(-1, -2, -3));
+            Assert.True(first.IsCollinear(same));
+            Assert.Contains(same, new System.Collections.Generic.HashSet<Line3D> { first });
         }
 
         [Fact]
@@ -149,6 +178,12 @@ namespace Tests
             Assert.Equal(2.0, local.X, 9);
             Assert.Equal(-3.0, local.Y, 9);
             AssertPoint(new Point3D(4, 3, 2), frame.ToWorldCoordinates(local));
+
+            // A major direction out of the plane and an origin off it are projected onto it.
+            Assert.Equal(Vector3D.XAxis, new PlaneWithBasis(Plane.XYPlane, new Vector3D(2, 0, 5)).MajorAxis);
+            Assert.Equal(Vector3D.XAxis, new PlaneWithBasis(Vector3D.ZAxis, new Point3D(), new Vector3D(2, 0, 5)).MajorAxis);
+            var lifted = new PlaneWithBasis(Plane.XYPlane, new Point3D(1, 1, 4), new Vector3D(0, 3, 3));
+            AssertPoint(new Point3D(1, 3, 0), lifted.ToWorldCoordinates(new Point2D(2, 0)));
         }
 
         [Fact]

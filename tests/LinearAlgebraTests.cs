@@ -57,6 +57,11 @@ namespace Tests
                 }
                 Assert.True(eigen[1].IsOrthogonal(eigen[2], 1e-9));
             }
+
+            // Rounding leaves the reduced cubic's m just above zero for 0.3 times the identity.
+            Vector3D[] scaled = new Matrix3x3(new double[] { 0.3, 0, 0, 0, 0.3, 0, 0, 0, 0.3 }).EigenvaluesAndEigenvectors();
+            AssertVector(new Vector3D(0.3), scaled[0]);
+            AssertVector(Vector3D.XAxis, scaled[1]);
         }
 
         [Fact]
@@ -67,6 +72,15 @@ namespace Tests
             Assert.Equal(new Vector3D(0, 1, 0), rotation.Transform(Vector3D.XAxis));
 
             Assert.Equal("[0][-1][0]\r\n[1][0][0]\r\n[0][0][1]", rotation.ToString());
+        }
+
+        [Fact]
+        public void FloatAndThreeByFourFormatsFillEveryPlaceholder()
+        {
+            var invariant = System.Globalization.CultureInfo.InvariantCulture;
+            Assert.Equal("p - (1, 2, 3)", SelviZa.LinearAlgebra.StringTable.Point3DFloatFormat(invariant, "p", 1, 2, 3));
+            Assert.Equal("v - (1, 2, 3)", SelviZa.LinearAlgebra.StringTable.Vector3DFloatFormatDebug("v", 1, 2, 3));
+            Assert.Equal("[0][1][2]\r\n[4][5][6]", SelviZa.LinearAlgebra.StringTable.Matrix3x4Format(invariant, 0, 1, 2, 3, 4, 5, 6));
         }
 
         [Fact]

@@ -186,13 +186,13 @@ namespace SelviZa.Geometry
 		}
 
 		/// <summary>
-		/// Determines if a point lies on the line.
+		/// Determines if a point lies on the line, within the default length tolerance.
 		/// </summary>
 		/// <param name="point">Point to test</param>
 		/// <returns>True if <paramref name="point"/> lies on the line</returns>
 		public bool IsOn(Point3D point)
 		{
-			return IsOn(point, 0);
+			return IsOn(point, Tolerances.Length);
 		}
 
 		/// <summary>
@@ -263,7 +263,7 @@ namespace SelviZa.Geometry
 			//Lines are coplanar if they are parallel or intersecting at a point. 
 			//If lines are skew, if you take the closest points between them and find the distance between them,
 			//the points computed should coincide.
-			if( _Direction == line.Direction || _Direction == -line.Direction)
+			if( IsParallel(line._Direction) )
 			{
 				//lines are parallel
 				return true;
@@ -278,8 +278,8 @@ namespace SelviZa.Geometry
 				// and the second is on the line passed in as the parameter.
 				Point3D secondPoint = ClosestPointToLine( line, ref filler );
 
-				// If the computed distance is 0, the points are equal and the two lines must intersect at that point
-				return filler.Equals( secondPoint );
+				// If the closest points coincide within the tolerance, the two lines intersect there
+				return IsOn( filler );
 			}
 		}
 
@@ -296,10 +296,9 @@ namespace SelviZa.Geometry
                 throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
             }
 
-			// The same exact comparison as in IsCoplanar picks the branch; when the directions are
+			// The same parallel test as in IsCoplanar picks the branch; when the directions are
 			// nearly parallel, det approaches zero and the parameters below grow very large.
-			if (_Direction != line.Direction 
-				&& _Direction != -line.Direction)
+			if (!IsParallel(line._Direction))
 			{
 				// Vector connecting line end points as origins
 				Vector3D Vp = line.Point - _Origin;
@@ -556,8 +555,7 @@ namespace SelviZa.Geometry
 			intersectionPoint = new Point3D();
 
 			// First check if lines are parallel; if so, there's either 0 or an infinite number of intersections.
-			if( _Direction == line._Direction 
-				|| _Direction == -line._Direction)
+			if( IsParallel(line._Direction) )
 			{
 				// Parallel lines always return false here, even when they are collinear.
 				returnValue = false;
@@ -567,8 +565,7 @@ namespace SelviZa.Geometry
 				// Use the closest point between the lines and see if it's on both of them.
 				// Naturally if this is true, they're coplanar.
 				intersectionPoint = ClosestPointToLine( line, ref filler );
-				// IsOn with no tolerance requires the computed point to match exactly, so rounding
-				// in ClosestPointToLine can make crossing lines return false.
+				// IsOn allows the default length tolerance for rounding in ClosestPointToLine.
 				if( IsOn( intersectionPoint ) && line.IsOn( intersectionPoint ) )
 				{
 					returnValue = true;
@@ -599,9 +596,7 @@ namespace SelviZa.Geometry
 		{
 			if (obj == null)
 			{
-				// Unlike the usual Equals contract, a null argument throws rather than returning
-				// false.
-				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+				return false;
 			}
 
 			Line3D comparedLine = obj as Line3D;
@@ -626,14 +621,14 @@ namespace SelviZa.Geometry
 		}
 
 		/// <summary>
-		/// Calculate a hash code from the origin and direction of this line.
+		/// Calculate a hash code that agrees with Equals.
 		/// </summary>
 		/// <returns>A numerical description of this line.</returns>
 		public override int GetHashCode()
 		{
-			// This hash uses the stored origin and direction, while Equals ignores both, so lines
-			// that compare equal can hash differently.
-			return _Origin.GetHashCode() ^ _Direction.GetHashCode();
+			// Equals compares within a tolerance and ignores where the origin lies and which way the
+			// direction points, so no hash of either agrees with it: all lines share one hash code.
+			return 0;
 		}
 
 		private Point3D InfinitePointInDirection(bool positiveDirection)

@@ -245,9 +245,9 @@ namespace SelviZa.Geometry
         throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 
       Point3D anchor = transformer.Transform(plane.Point);
-      Vector3D normal = transformer.Transform(plane.Normal);
-      // The offset is recomputed from the transformed point, and the constructor normalises the
-      // transformed normal.
+      Vector3D normal = transformer.Transform(plane.Normal).UnitVector();
+      // The transformed normal is normalised first, as the offset recomputed from the transformed
+      // point is measured along a unit normal.
       double offset = anchor[0] * normal[0] + anchor[1] * normal[1] + anchor[2] * normal[2];
       return new Plane(normal, -offset);
     }
@@ -334,7 +334,8 @@ namespace SelviZa.Geometry
       if (null == plane)
         throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 
-      if (!Intersects(plane, distanceTolerance, angleTolerance))
+      // Parallel planes, even the same plane, have no single line in common.
+      if (!Intersects(plane, distanceTolerance, angleTolerance) || _Normal.IsParallel(plane._Normal, angleTolerance))
       {
         intersectionLine = new Line3D();
         return false;

@@ -21,11 +21,8 @@ namespace SelviZa.Geometry
 		{
 			Normal = plane.Normal;
 			Offset = plane.Offset;
-			// The major axis is only normalized, not projected onto the plane, so it may be out of
-			// the plane and not orthogonal to the normal.
-			_MajorAxis = majorDirection.UnitVector();
-			// The frame origin and Point can differ from what the Offset alone implies when a
-			// separate origin is supplied.
+			// The major axis is projected onto the plane, so it is orthogonal to the normal.
+			_MajorAxis = (majorDirection - majorDirection.Dot(Normal) * Normal).UnitVector();
 			_PlaneOrigin = plane.Point;
 		}
 
@@ -39,10 +36,9 @@ namespace SelviZa.Geometry
 		{
 			Normal = plane.Normal;
 			Offset = plane.Offset;
-			_MajorAxis = majorDirection.UnitVector();
-			// The origin is stored as given, not projected onto the plane, so Point may lie off
-			// the plane described by Normal and Offset.
-			_PlaneOrigin = origin;
+			_MajorAxis = (majorDirection - majorDirection.Dot(Normal) * Normal).UnitVector();
+			// The origin is projected onto the plane described by Normal and Offset.
+			_PlaneOrigin = ClosestPointTo(origin);
 		}
 
 		/// <summary>
@@ -54,7 +50,7 @@ namespace SelviZa.Geometry
 		public PlaneWithBasis( Vector3D normal, Point3D origin, Vector3D majorDirection )
 			: base( origin, normal )
 		{
-			_MajorAxis = majorDirection.UnitVector();
+			_MajorAxis = (majorDirection - majorDirection.Dot(Normal) * Normal).UnitVector();
 			_PlaneOrigin = origin;
 		}
 

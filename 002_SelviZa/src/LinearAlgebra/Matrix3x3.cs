@@ -1106,9 +1106,11 @@ namespace SelviZa.LinearAlgebra
             double m = d - csqr * third;
             double w = (ccube + ccube) / 27.0 - c * d * third + e;
 
-            // A symmetric matrix has three real roots, which requires m <= 0. p = 2 sqrt(-m/3) is
-            // the amplitude of the cosine form of the roots; for m = -1, p is about 1.1547.
-            double p = 2.0 * System.Math.Sqrt(-m * third);
+            // A symmetric matrix has three real roots, which requires m <= 0; rounding can leave m
+            // just above zero for a multiple of the identity, and that is taken as zero. p = 2
+            // sqrt(-m/3) is the amplitude of the cosine form of the roots; for m = -1, p is about
+            // 1.1547.
+            double p = 2.0 * System.Math.Sqrt(System.Math.Max(-m * third, 0.0));
             // cos(3 alpha) = (3w/m) / p. Bounding the argument to [-1, 1] keeps rounding just
             // outside that range from turning Acos into NaN. For w = 0 the argument is 0, so alpha
             // = pi/6.

@@ -542,33 +542,33 @@ namespace SelviZa.LinearAlgebra
         ///   Formats the resource: Matrix3x4
         ///   Value: '[{0}][{1}][{2}]\r\n[{4}][{5}][{6}]'
         /// </summary>
-        internal static string Matrix3x4Format(object arg0, object arg1)
+        internal static string Matrix3x4Format(object arg0, object arg1, object arg2, object arg3, object arg4, object arg5, object arg6)
         {
             // <data name="Matrix3x4" xml:space="preserve">
             // <value>[{0}][{1}][{2}]\r\n[{4}][{5}][{6}]</value>
             // </data>
-            return string.Format(Culture, ResourceManager.GetString(Matrix3x4.ResourceId, Culture), arg0, arg1);
+            return string.Format(Culture, ResourceManager.GetString(Matrix3x4.ResourceId, Culture), arg0, arg1, arg2, arg3, arg4, arg5, arg6);
         }
 
         /// <summary>
         ///   Formats the resource: Matrix3x4
         ///   Value: '[{0}][{1}][{2}]\r\n[{4}][{5}][{6}]'
         /// </summary>
-        internal static string Matrix3x4Format(System.Globalization.CultureInfo overrideCulture, object arg0, object arg1)
+        internal static string Matrix3x4Format(System.Globalization.CultureInfo overrideCulture, object arg0, object arg1, object arg2, object arg3, object arg4, object arg5, object arg6)
         {
             // <data name="Matrix3x4" xml:space="preserve">
             // <value>[{0}][{1}][{2}]\r\n[{4}][{5}][{6}]</value>
             // </data>
-            return string.Format(overrideCulture, ResourceManager.GetString(Matrix3x4.ResourceId, overrideCulture), arg0, arg1);
+            return string.Format(overrideCulture, ResourceManager.GetString(Matrix3x4.ResourceId, overrideCulture), arg0, arg1, arg2, arg3, arg4, arg5, arg6);
         }
 
         /// <summary>
         ///   Formats the DEBUG resource: Matrix3x4
         ///    Value: '[{0}][{1}][{2}]\r\n[{4}][{5}][{6}]'
         /// </summary>
-        internal static string Matrix3x4FormatDebug(object arg0, object arg1)
+        internal static string Matrix3x4FormatDebug(object arg0, object arg1, object arg2, object arg3, object arg4, object arg5, object arg6)
         {
-            return string.Format(CultureForDebug, ResourceManager.GetString(Matrix3x4.ResourceId, CultureForDebug), arg0, arg1);
+            return string.Format(CultureForDebug, ResourceManager.GetString(Matrix3x4.ResourceId, CultureForDebug), arg0, arg1, arg2, arg3, arg4, arg5, arg6);
         }
 
         /// <summary>
@@ -839,33 +839,33 @@ namespace SelviZa.LinearAlgebra
         ///   Formats the resource: Point3DFloat
         ///   Value: '{0} - ({1}, {2}, {3})'
         /// </summary>
-        internal static string Point3DFloatFormat(object arg0, object arg1, object arg2)
+        internal static string Point3DFloatFormat(object arg0, object arg1, object arg2, object arg3)
         {
             // <data name="Point3DFloat" xml:space="preserve">
             // <value>{0} - ({1}, {2}, {3})</value>
             // </data>
-            return string.Format(Culture, ResourceManager.GetString(Point3DFloat.ResourceId, Culture), arg0, arg1, arg2);
+            return string.Format(Culture, ResourceManager.GetString(Point3DFloat.ResourceId, Culture), arg0, arg1, arg2, arg3);
         }
 
         /// <summary>
         ///   Formats the resource: Point3DFloat
         ///   Value: '{0} - ({1}, {2}, {3})'
         /// </summary>
-        internal static string Point3DFloatFormat(System.Globalization.CultureInfo overrideCulture, object arg0, object arg1, object arg2)
+        internal static string Point3DFloatFormat(System.Globalization.CultureInfo overrideCulture, object arg0, object arg1, object arg2, object arg3)
         {
             // <data name="Point3DFloat" xml:space="preserve">
             // <value>{0} - ({1}, {2}, {3})</value>
             // </data>
-            return string.Format(overrideCulture, ResourceManager.GetString(Point3DFloat.ResourceId, overrideCulture), arg0, arg1, arg2);
+            return string.Format(overrideCulture, ResourceManager.GetString(Point3DFloat.ResourceId, overrideCulture), arg0, arg1, arg2, arg3);
         }
 
         /// <summary>
         ///   Formats the DEBUG resource: Point3DFloat
         ///    Value: '{0} - ({1}, {2}, {3})'
         /// </summary>
-        internal static string Point3DFloatFormatDebug(object arg0, object arg1, object arg2)
+        internal static string Point3DFloatFormatDebug(object arg0, object arg1, object arg2, object arg3)
         {
-            return string.Format(CultureForDebug, ResourceManager.GetString(Point3DFloat.ResourceId, CultureForDebug), arg0, arg1, arg2);
+            return string.Format(CultureForDebug, ResourceManager.GetString(Point3DFloat.ResourceId, CultureForDebug), arg0, arg1, arg2, arg3);
         }
 
         /// <summary>
@@ -1103,33 +1103,33 @@ namespace SelviZa.LinearAlgebra
         ///   Formats the resource: Vector3DFloat
         ///   Value: '{0} - ({1}, {2}, {3})'
         /// </summary>
-        internal static string Vector3DFloatFormat(object arg0, object arg1, object arg2)
+        internal static string Vector3DFloatFormat(object arg0, object arg1, object arg2, object arg3)
         {
             // <data name="Vector3DFloat" xml:space="preserve">
             // <value>{0} - ({1}, {2}, {3})</value>
             // </data>
-            return string.Format(Culture, ResourceManager.GetString(Vector3DFloat.ResourceId, Culture), arg0, arg1, arg2);
+            return string.Format(Culture, ResourceManager.GetString(Vector3DFloat.ResourceId, Culture), arg0, arg1, arg2, arg3);
         }
 
         /// <summary>
         ///   Formats the resource: Vector3DFloat
         ///   Value: '{0} - ({1}, {2}, {3})'
         /// </summary>
-        internal static string Vector3DFloatFormat(System.Globalization.CultureInfo overrideCulture, object arg0, object arg1, object arg2)
+        internal static string Vector3DFloatFormat(System.Globalization.CultureInfo overrideCulture, object arg0, object arg1, object arg2, object arg3)
         {
             // <data name="Vector3DFloat" xml:space="preserve">
             // <value>{0} - ({1}, {2}, {3})</value>
             // </data>
-            return string.Format(overrideCulture, ResourceManager.GetString(Vector3DFloat.ResourceId, overrideCulture), arg0, arg1, arg2);
+            return string.Format(overrideCulture, ResourceManager.GetString(Vector3DFloat.ResourceId, overrideCulture), arg0, arg1, arg2, arg3);
         }
 
         /// <summary>
         ///   Formats the DEBUG resource: Vector3DFloat
         ///    Value: '{0} - ({1}, {2}, {3})'
         /// </summary>
-        internal static string Vector3DFloatFormatDebug(object arg0, object arg1, object arg2)
+        internal static string Vector3DFloatFormatDebug(object arg0, object arg1, object arg2, object arg3)
         {
-            return string.Format(CultureForDebug, ResourceManager.GetString(Vector3DFloat.ResourceId, CultureForDebug), arg0, arg1, arg2);
+            return string.Format(CultureForDebug, ResourceManager.GetString(Vector3DFloat.ResourceId, CultureForDebug), arg0, arg1, arg2, arg3);
         }
 
         /// <summary>
