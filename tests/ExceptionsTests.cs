@@ -63,6 +63,22 @@ namespace Tests
             NullArgumentException e = NullArgumentExceptionFactory.ConstructFromStrings("user", "debug", "machine");
             Assert.Equal("debug", e.DebugDetail);
             Assert.Equal("machine", e.MachineLocalDetail);
+
+            // Setting a detail the factory already filled replaces it.
+            e.DebugDetail = "debug again";
+            e.MachineLocalDetail = "machine again";
+            Assert.Equal("debug again", e.DebugDetail);
+            Assert.Equal("machine again", e.MachineLocalDetail);
+        }
+
+        [Fact]
+        public void FormatHelpersFillTheirPlaceholders()
+        {
+            Assert.Equal("Illegal argument detected in argument width.", StringTable.IllegalArgumentFormatDebug("width"));
+            Assert.Equal("Could not cast instance to type Plane.",
+                StringTable.InvalidTypeFormat(System.Globalization.CultureInfo.InvariantCulture, "Plane"));
+            Assert.Equal("Number of provided strings (1) is invalid, Strings length must be at least 2.",
+                StringTable.WrongNumStringsFormat(1, 2));
         }
 
         [Fact]

@@ -36,13 +36,13 @@ namespace SelviZa.Exceptions
         public string DebugDetail
         {
             get { return (string)Data[LGExceptionSettings.DebugDetailTag]; }
-            set { Data.Add(LGExceptionSettings.DebugDetailTag, value); }
+            set { Data[LGExceptionSettings.DebugDetailTag] = value; }
         }
 
         public string MachineLocalDetail
         {
             get { return (string)Data[LGExceptionSettings.MachineLocalDetailTag]; }
-            set { Data.Add(LGExceptionSettings.MachineLocalDetailTag, value); }
+            set { Data[LGExceptionSettings.MachineLocalDetailTag] = value; }
         }
     }
 }

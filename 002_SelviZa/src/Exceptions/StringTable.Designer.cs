@@ -183,9 +183,9 @@ namespace SelviZa.Exceptions {
                 /// <value>
                 ///   Resource string <see cref="StringTable.IllegalArgument"/> formatted with current Thread.CurrentUICulture and expanded.
                 /// </value>
-                internal static string IllegalArgumentFormat()
+                internal static string IllegalArgumentFormat(object arg0)
                 {
-                    return string.Format(Culture, ResourceManager.GetString(IllegalArgument.ResourceId, Culture));
+                    return string.Format(Culture, ResourceManager.GetString(IllegalArgument.ResourceId, Culture), arg0);
                 }
                 
                 /// <summary>
@@ -198,18 +198,18 @@ namespace SelviZa.Exceptions {
                 /// <value>
                 ///   Resource string <see cref="StringTable.IllegalArgument"/> formatted with CultureInfo overrideCulture and expanded.
                 /// </value>
-                internal static string IllegalArgumentFormat(System.Globalization.CultureInfo overrideCulture)
+                internal static string IllegalArgumentFormat(System.Globalization.CultureInfo overrideCulture, object arg0)
                 {
-                    return string.Format(overrideCulture, ResourceManager.GetString(IllegalArgument.ResourceId, overrideCulture));
+                    return string.Format(overrideCulture, ResourceManager.GetString(IllegalArgument.ResourceId, overrideCulture), arg0);
                 }
                 
                 /// <summary>
                 ///   Localized and formatted value of resource indicated by {StringTable.IllegalArgument.Id} - Illegal argument detected in argument {0}..
                 /// </summary>
                 /// <returns>Resource string [<see cref="StringTable.IllegalArgument"/>] formatted with CultureForDebug and expanded.</returns>
-                internal static string IllegalArgumentFormatDebug()
+                internal static string IllegalArgumentFormatDebug(object arg0)
                 {
-                    return string.Format(CultureForDebug, ResourceManager.GetString(IllegalArgument.ResourceId, CultureForDebug));
+                    return string.Format(CultureForDebug, ResourceManager.GetString(IllegalArgument.ResourceId, CultureForDebug), arg0);
                 }
             #endregion
 
@@ -220,9 +220,9 @@ namespace SelviZa.Exceptions {
                 /// <value>
                 ///   Resource string <see cref="StringTable.InvalidType"/> formatted with current Thread.CurrentUICulture and expanded.
                 /// </value>
-                internal static string InvalidTypeFormat()
+                internal static string InvalidTypeFormat(object arg0)
                 {
-                    return string.Format(Culture, ResourceManager.GetString(InvalidType.ResourceId, Culture));
+                    return string.Format(Culture, ResourceManager.GetString(InvalidType.ResourceId, Culture), arg0);
                 }
                 
                 /// <summary>
@@ -235,18 +235,18 @@ namespace SelviZa.Exceptions {
                 /// <value>
                 ///   Resource string <see cref="StringTable.InvalidType"/> formatted with CultureInfo overrideCulture and expanded.
                 /// </value>
-                internal static string InvalidTypeFormat(System.Globalization.CultureInfo overrideCulture)
+                internal static string InvalidTypeFormat(System.Globalization.CultureInfo overrideCulture, object arg0)
                 {
-                    return string.Format(overrideCulture, ResourceManager.GetString(InvalidType.ResourceId, overrideCulture));
+                    return string.Format(overrideCulture, ResourceManager.GetString(InvalidType.ResourceId, overrideCulture), arg0);
                 }
                 
                 /// <summary>
                 ///   Localized and formatted value of resource indicated by {StringTable.InvalidType.Id} - Could not cast instance to type {0}..
                 /// </summary>
                 /// <returns>Resource string [<see cref="StringTable.InvalidType"/>] formatted with CultureForDebug and expanded.</returns>
-                internal static string InvalidTypeFormatDebug()
+                internal static string InvalidTypeFormatDebug(object arg0)
                 {
-                    return string.Format(CultureForDebug, ResourceManager.GetString(InvalidType.ResourceId, CultureForDebug));
+                    return string.Format(CultureForDebug, ResourceManager.GetString(InvalidType.ResourceId, CultureForDebug), arg0);
                 }
             #endregion
 
@@ -368,9 +368,9 @@ namespace SelviZa.Exceptions {
                 /// <value>
                 ///   Resource string <see cref="StringTable.WrongNumStrings"/> formatted with current Thread.CurrentUICulture and expanded.
                 /// </value>
-                internal static string WrongNumStringsFormat()
+                internal static string WrongNumStringsFormat(object arg0, object arg1)
                 {
-                    return string.Format(Culture, ResourceManager.GetString(WrongNumStrings.ResourceId, Culture));
+                    return string.Format(Culture, ResourceManager.GetString(WrongNumStrings.ResourceId, Culture), arg0, arg1);
                 }
                 
                 /// <summary>
@@ -383,18 +383,18 @@ namespace SelviZa.Exceptions {
                 /// <value>
                 ///   Resource string <see cref="StringTable.WrongNumStrings"/> formatted with CultureInfo overrideCulture and expanded.
                 /// </value>
-                internal static string WrongNumStringsFormat(System.Globalization.CultureInfo overrideCulture)
+                internal static string WrongNumStringsFormat(System.Globalization.CultureInfo overrideCulture, object arg0, object arg1)
                 {
-                    return string.Format(overrideCulture, ResourceManager.GetString(WrongNumStrings.ResourceId, overrideCulture));
+                    return string.Format(overrideCulture, ResourceManager.GetString(WrongNumStrings.ResourceId, overrideCulture), arg0, arg1);
                 }
                 
                 /// <summary>
                 ///   Localized and formatted value of resource indicated by {StringTable.WrongNumStrings.Id} - Number of provided strings ({0}) is invalid, Strings length must be at least {1}..
                 /// </summary>
                 /// <returns>Resource string [<see cref="StringTable.WrongNumStrings"/>] formatted with CultureForDebug and expanded.</returns>
-                internal static string WrongNumStringsFormatDebug()
+                internal static string WrongNumStringsFormatDebug(object arg0, object arg1)
                 {
-                    return string.Format(CultureForDebug, ResourceManager.GetString(WrongNumStrings.ResourceId, CultureForDebug));
+                    return string.Format(CultureForDebug, ResourceManager.GetString(WrongNumStrings.ResourceId, CultureForDebug), arg0, arg1);
                 }
             #endregion
         #endregion
