@@ -19,6 +19,25 @@ namespace Tests
     {
         private static readonly string InstallFolder = Path.Combine(Path.GetTempPath(), "automation-tests-install");
         private static readonly Recorder Events = new Recorder();
+        private static readonly PoolContext Context = new PoolContext();
+
+        /// <summary>
+        /// Posts to the thread pool, as a program without a UI thread does, and keeps what a
+        /// callback lets escape: the test host would swallow it unseen.
+        /// </summary>
+        private class PoolContext : SynchronizationContext
+        {
+            public readonly List<Exception> Escaped = new List<Exception>();
+
+            public override void Post(SendOrPostCallback callback, object state)
+            {
+                ThreadPool.QueueUserWorkItem(_ =>
+                {
+                    try { callback(state); }
+                    catch (Exception e) { lock (Escaped) Escaped.Add(e); }
+                });
+            }
+        }
 
         /// <summary>
         /// Records what reaches the handlers, from whichever thread it comes.
@@ -47,8 +66,11 @@ namespace Tests
             {
                 key.SetValue("", Path.Combine(InstallFolder, "PCDLRN.exe"));
             }
+            SynchronizationContext testContext = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(Context);
             PCDMISExecutionHandler.InitializeAsyncOperationObject();
             PCDMISMachineHandler.InitializeAsyncOperationObject();
+            SynchronizationContext.SetSynchronizationContext(testContext);
             PCDMISApplicationHandler.AddApplicationEventsHandler(Events);
             PCDMISExecutionHandler.AddOnObjectAboutToExecuteHandler(c => Events.Add("about " + c.ID));
             PCDMISExecutionHandler.AddOnObjectFinishedExecutionHandler(c => Events.Add("finished " + c.ID));
@@ -186,13 +208,18 @@ namespace Tests
             }
             Assert.Same(third, PCDMISCommandsHandler.CurrentCommand);
 
-            // Only the commands up to the insertion point run.
+            // Only the commands up to the insertion point run; a finished handler that throws is
+            // logged, and nothing escapes the posted callback.
+            bool failing = true;
+            PCDMISExecutionHandler.AddOnObjectFinishedExecutionHandler(c => { if (failing) throw new InvalidOperationException(c.ID); });
             Events.Clear();
             PCDMISCommandsHandler.InsertionPointAfter(second);
             PCDMISExecutionHandler.StartExecution();
             WaitFor("finished " + second.ID);
             WaitFor("end 0");
             Thread.Sleep(200);
+            failing = false;
+            lock (Context.Escaped) Assert.Empty(Context.Escaped);
             Assert.DoesNotContain("about " + third.ID, Events.Seen);
         }
 

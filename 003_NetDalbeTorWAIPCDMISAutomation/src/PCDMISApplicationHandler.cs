@@ -82,8 +82,6 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
             // The startup file must be written before the new application object is created,
             // because the switches are read from that file at startup.
             SetupGageStartupOptionForPCDMISLaunch();
-            // Only the first process named PCDLRN is killed; if several are running, the others
-            // stay alive.
             ShutDownAnyRunningInstanceOfPCDMIS();
 
             try
@@ -97,9 +95,7 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
                 // application as not started after a failed launch.
                 m_PCDMIS = null;
                 m_Log.Error( "LaunchPCDMIS: caught exception", ex );
-                // Rethrowing the caught variable resets the stack trace to this line; the logged
-                // exception keeps the original trace.
-                throw ex;
+                throw;
             }
         }
         /// <summary>
@@ -275,9 +271,9 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
 
             // The name is the process name without the ".exe" extension.
             SysProcess[] localByName = SysProcess.GetProcessesByName("PCDLRN");
-            if (localByName.Length > 0)
+            foreach (SysProcess process in localByName)
             {
-                localByName[0].Kill();
+                process.Kill();
             }
         }
 

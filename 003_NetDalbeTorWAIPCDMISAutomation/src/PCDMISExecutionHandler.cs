@@ -120,9 +120,6 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
             catch (System.Exception ex)
             {
                 m_Log.Error("CallObjectFinishedExecutionDelegates: caught exception", ex);
-                // Unlike the other two callbacks, this one rethrows, so the exception escapes onto
-                // the thread that runs the synchronization context.
-                throw ex;
             }
         }
 

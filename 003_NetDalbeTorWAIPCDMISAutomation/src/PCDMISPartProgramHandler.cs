@@ -145,14 +145,20 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
 				else
 					m_PartProgram.Close();
 
-				// Waits until the Parent collection's count changes, checking every 2000 ms. If
-				// the count never changes, for example when the close is cancelled, this loop
-				// never exits.
+				// Waits until the Parent collection's count changes, checking every 2000 ms at
+				// most five times. If the count never changes, the close was cancelled, for example
+				// at a save prompt: the program stays open and gets its handlers back.
 				int nCountAfterClose = nCountBeforeClose;
-				while (nCountAfterClose == nCountBeforeClose)
+				int nChecks = 0;
+				while (nCountAfterClose == nCountBeforeClose && nChecks++ < 5)
 				{
 					System.Threading.Thread.Sleep(2000);
 					nCountAfterClose = ppsCountBeforeClose.Count;
+				}
+				if (nCountAfterClose == nCountBeforeClose)
+				{
+					SetupHandlers(false);
+					return;
 				}
 				m_PartProgram = null;
 			}
