@@ -56,7 +56,7 @@ namespace SelviZa.Algorithms
                 throw LGExceptionFactory<IllegalArgumentException>.ConstructFromResource(SelviZa.Exceptions.StringTable.NullArgument, "pointIterator");
             }
 
-            pointCentroid /= (double)totalPointCount;
+            pointCentroid /= totalPointCount;
 
             return pointCentroid;
         }
@@ -184,16 +184,16 @@ namespace SelviZa.Algorithms
 
             Matrix3x3 scatterMatrix = FitUtilities.ComputeScatterMatrix(listPoints, centroid);
 
-            Vector3D[] vectorsLength = scatterMatrix.EigenvaluesAndEigenvectors();
+            Vector3D[] eigensystem = scatterMatrix.EigenvaluesAndEigenvectors();
 
-            Vector3D tempColumn = vectorsLength[0];
+            Vector3D eigenvalues = eigensystem[0];
 
-            if (MathUtilities.EqualsWithinRelativeTolerance(tempColumn[0], tempColumn[1]))
+            if (MathUtilities.EqualsWithinRelativeTolerance(eigenvalues[0], eigenvalues[1]))
             {
                 throw LGExceptionFactory<SingularityException>.ConstructFromResource(SelviZa.LinearAlgebra.StringTable.SingularMatrix);
             }
 
-            Vector3D normalPlane = vectorsLength[1];
+            Vector3D normalPlane = eigensystem[1];
             // The offset is chosen so that the centroid satisfies normal·c + offset = 0, which
             // places it on the plane.
             double offsetPlane = -normalPlane.Dot((Vector3D)centroid);

@@ -43,7 +43,7 @@ namespace SelviZa.Geometry
 		{
 			if (line == null)
 			{
-				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 			}
 			_Origin = line._Origin;
 			_Direction = line._Direction;
@@ -128,11 +128,11 @@ namespace SelviZa.Geometry
 		{
 			if (line == null)
 			{
-				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 			}
 			if (transformer == null)
 			{
-				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 			}
 
 			Point3D newOrigin = transformer.Transform(line._Origin);
@@ -240,7 +240,7 @@ namespace SelviZa.Geometry
         {
             if (line == null)
             {
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
             }
 
             // Parallel directions alone are not enough; one point of the other line must also lie
@@ -257,7 +257,7 @@ namespace SelviZa.Geometry
 		{
             if (line == null)
             {
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
             }
 
 			//Lines are coplanar if they are parallel or intersecting at a point. 
@@ -270,16 +270,16 @@ namespace SelviZa.Geometry
 			}
 			else //if lines are not parallel, see if they are coplanar
 			{
-				//initialize "filler values" for out parameter of find closest point.
-				Point3D filler = new Point3D( 0 );
+				//initialize the out parameter of find closest point.
+				Point3D closestPointOnOtherLine = new Point3D( 0 );
 
 				// Find the two closest points on each other - we don't care which one is the origin
 				// any any call to ClosestPointToLine(), the first point returned is on this line
 				// and the second is on the line passed in as the parameter.
-				Point3D secondPoint = ClosestPointToLine( line, ref filler );
+				ClosestPointToLine( line, ref closestPointOnOtherLine );
 
 				// If the closest points coincide within the tolerance, the two lines intersect there
-				return IsOn( filler );
+				return IsOn( closestPointOnOtherLine );
 			}
 		}
 
@@ -293,7 +293,7 @@ namespace SelviZa.Geometry
 		{
             if (line == null)
             {
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
             }
 
 			// The same parallel test as in IsCoplanar picks the branch; when the directions are
@@ -344,7 +344,7 @@ namespace SelviZa.Geometry
 		{
             if (box == null)
             {
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
             }
 
 			// Each Edge of the box defines a Plane P_i with normal N_i.
@@ -445,7 +445,7 @@ namespace SelviZa.Geometry
 		{
             if (planes == null)
             {
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
             }
 
 			int numberOfPlanes = planes.Length;
@@ -526,7 +526,7 @@ namespace SelviZa.Geometry
 		{
             if (line == null)
             {
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
             }
 
 			Point3D filler = new Point3D( 0.0 ); 
@@ -544,7 +544,7 @@ namespace SelviZa.Geometry
 		{
             if (line == null)
             {
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
             }
 
 			bool returnValue = false;
@@ -649,15 +649,15 @@ namespace SelviZa.Geometry
 			// This gives how far along the dominant axis the point must move to reach the extreme
 			// double; the other coordinates move in proportion to stay on the line.
 			double requiredPortionAlongAxis = infinityValue - point[axisIndex];
-			for (int result = 0; result < 3; ++result)
+			for (int i = 0; i < 3; ++i)
 			{
-				if (result != axisIndex)
+				if (i != axisIndex)
 				{
-					double portionAlongCurrentAxis = direction[result] / portionAlongAxis;
+					double portionAlongCurrentAxis = direction[i] / portionAlongAxis;
 					double requiredPortionAlongCurrentAxis = requiredPortionAlongAxis * portionAlongCurrentAxis;
 					// point is a copy taken from Point, or the Line3D origin would be changed;
 					// that depends on Point3D being a value type.
-					point[result] += requiredPortionAlongCurrentAxis;
+					point[i] += requiredPortionAlongCurrentAxis;
 				}
 			}
 

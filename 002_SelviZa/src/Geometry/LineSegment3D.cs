@@ -33,9 +33,9 @@ namespace SelviZa.Geometry
 		{
 			// If the plane we passed in is null, we can't 
 			// tell if there's an intersection or not.
-			if ((Plane)null == plane)
+			if (null == plane)
 			{
-				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument, new object[0]);
+				throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 			}
 
 			double numerator, param;

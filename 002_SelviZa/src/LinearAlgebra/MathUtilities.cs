@@ -201,7 +201,7 @@ namespace SelviZa.LinearAlgebra
 
         #endregion doubles
 
-        #region Sets of floats
+        #region Sets of doubles
 
         /// <summary>
         /// Returns an array of random doubles that lie within the range specified by the magnitude.  The returned values will lie between the magnitude and the negative of the magnitude.  
@@ -244,7 +244,7 @@ namespace SelviZa.LinearAlgebra
                 throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 
             if (randomNumber == null)
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument); ;
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 
             // The caller's array is filled in place, and no new array is allocated.
             for (int i = 0; i < values.Length; i++)
@@ -446,7 +446,7 @@ namespace SelviZa.LinearAlgebra
             return EqualsWithinRelativeTolerance(values1, values2, Tolerances.Epsilon);
         }
 
-        #endregion sets of floats
+        #endregion sets of doubles
 
         #region Imported floats
 
@@ -590,7 +590,7 @@ namespace SelviZa.LinearAlgebra
             // Uses EpsilonFloat, a separate default from the double Epsilon.
             return EqualsWithinRelativeTolerance(value1, value2, Tolerances.EpsilonFloat);
         }
-        #endregion doubles
+        #endregion imported floats
 
         #region Sets of floats
 
@@ -635,7 +635,7 @@ namespace SelviZa.LinearAlgebra
                 throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 
             if (randomNumber == null)
-                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument); ;
+                throw LGExceptionFactory<NullArgumentException>.ConstructFromResource(StringTable.NullArgument);
 
             for (int i = 0; i < values.Length; i++)
             {

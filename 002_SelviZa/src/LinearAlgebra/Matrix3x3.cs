@@ -345,7 +345,7 @@ namespace SelviZa.LinearAlgebra
             // A null left operand is never larger, even against null.
             if (null == matrix1)
             {
-                return null == matrix2 && false;
+                return false;
             }
             if (null == matrix2)
             {
@@ -445,10 +445,8 @@ namespace SelviZa.LinearAlgebra
         /// <returns> Hash code for this matrix. </returns>
         public override int GetHashCode()
         {
-            int ret;
             // XOR of the row hashes ignores row order, so swapping two rows gives the same hash.
-            ret = Row0.GetHashCode() ^ Row1.GetHashCode() ^ Row2.GetHashCode();
-            return ret;
+            return Row0.GetHashCode() ^ Row1.GetHashCode() ^ Row2.GetHashCode();
         }
 
         /// <summary>
@@ -457,8 +455,7 @@ namespace SelviZa.LinearAlgebra
         /// <returns> Copy of this matrix. </returns>
         public Object Clone()
         {
-            Matrix3x3 ret = new Matrix3x3(this);
-            return ret;
+            return new Matrix3x3(this);
         }
 
         /// <summary>
@@ -515,9 +512,7 @@ namespace SelviZa.LinearAlgebra
         /// <returns> Transformed point. </returns>
         public Point3D Transform(Point3D point)
         {
-            Point3D ret = this * point;
-
-            return ret;
+            return this * point;
         }
 
         /// <summary>
@@ -527,9 +522,7 @@ namespace SelviZa.LinearAlgebra
         /// <returns> Transformed vector. </returns>
         public Vector3D Transform(Vector3D vector)
         {
-            Vector3D ret = this * vector;
-
-            return ret;
+            return this * vector;
         }
 
         /// <summary>
