@@ -284,8 +284,7 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
         {
             m_Log.Debug( "SetupGageStartupOptionForPCDMISLaunch" );
 
-            string s1 = GetPCDMISInstallDirectory();
-            CreateAutomationStartupFile(s1);
+            CreateAutomationStartupFile(GetPCDMISInstallDirectory());
         }
 
         //********* Method to Get PC-DMIS Installation Directory *********

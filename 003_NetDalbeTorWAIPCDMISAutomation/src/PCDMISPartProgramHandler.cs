@@ -137,8 +137,8 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
 			{
 				// Cancel execution on the partprogram that is going to be closed before closing it
 				PCDMISExecutionHandler.CancelExecution();
-				PartPrograms ppsCountBeforeClose = m_PartProgram.Parent;
-				int nCountBeforeClose = ppsCountBeforeClose.Count;
+				PartPrograms partPrograms = m_PartProgram.Parent;
+				int nCountBeforeClose = partPrograms.Count;
 				SetupHandlers(true);
                 if (m_bNewPart)
 					m_PartProgram.Quit(); //If we opened a part it. When a new part is created using sGetNewPartProgram we are returned the first untitled part, thus calling quit would close the first untitled part.
@@ -153,7 +153,7 @@ namespace Net.DalbeTor.WAI.PCDMISAutomation
 				while (nCountAfterClose == nCountBeforeClose && nChecks++ < 5)
 				{
 					System.Threading.Thread.Sleep(2000);
-					nCountAfterClose = ppsCountBeforeClose.Count;
+					nCountAfterClose = partPrograms.Count;
 				}
 				if (nCountAfterClose == nCountBeforeClose)
 				{
